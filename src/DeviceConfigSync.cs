@@ -9,6 +9,8 @@ using Utility;
 /// </summary>
 internal class DeviceConfigSync : FccFeatureScript
 {
+    private readonly Dictionary<byte, byte> _writeValuesForCrcCalculation;
+
     public DeviceConfigSync(CommLayer.ICommunicationManager commManager) : base(commManager)
     {
         // Holds the last byte read from or written to each field, as the checksum input. Keys are
@@ -29,12 +31,12 @@ internal class DeviceConfigSync : FccFeatureScript
         return new List<ushort>() { Address.FccMemoryBank.FccMemoryBankA };
     }
 
-    protected override void ReadFccEnabled(NetworkNode node)
+    protected override void GetEnabledRead(NetworkNode node)
     {
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.FccTest, 1, OnEnabledReply, node);
     }
 
-    protected override void OnFccEnabledRead(CommunicationMessage message)
+    protected override void OnEnabledReply(CommunicationMessage message)
     {
         // Only 0x01 counts as enabled; any other byte is shown as disabled. The raw byte is still
         // cached, so the checksum matches what the device holds.
@@ -43,7 +45,7 @@ internal class DeviceConfigSync : FccFeatureScript
         AddEnabledRow(fccModeEnabled);
     }
 
-    protected override void SetFccEnabled(bool enabledFcc, NetworkNode node)
+    protected override void OnEnabledWritten(bool enabledFcc, NetworkNode node)
     {
         // Writes exactly 0x01 or 0x00, the same values the read treats as enabled and disabled.
         byte valueToWrite = (byte)(enabledFcc ? 0x01 : 0x00);
@@ -51,20 +53,20 @@ internal class DeviceConfigSync : FccFeatureScript
         WriteValueToFccMemoryBank(node, Address.Fcc.FccTest, valueToWrite);
     }
 
-    protected override void ReadFccTestId(NetworkNode node)
+    protected override void GetTestIdRead(NetworkNode node)
     {
         // The test id is read from and written to the CrcEnabled address.
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.CrcEnabled, 1, OnTestIdReply, node);
     }
 
-    protected override void OnFccTestIdRead(CommunicationMessage message)
+    protected override void OnTestIdReply(CommunicationMessage message)
     {
         // Each reply handler reads Data[0] and so expects a reply with at least one byte.
         _writeValuesForCrcCalculation[Address.Fcc.CrcEnabled] = message.Data[0];
         AddTestIdRow(message.Data[0]);
     }
 
-    protected override void SetFccTestId(byte fccTestId, NetworkNode node)
+    protected override void OnTestIdWritten(byte fccTestId, NetworkNode node)
     {
         _writeValuesForCrcCalculation[Address.Fcc.CrcEnabled] = fccTestId;
         WriteValueToFccMemoryBank(node, Address.Fcc.CrcEnabled, fccTestId);
@@ -75,13 +77,13 @@ internal class DeviceConfigSync : FccFeatureScript
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.ZigbeeChannel, 1, OnZigbeeChannelReply, node);
     }
 
-    protected override void OnZigbeeChannelRead(CommunicationMessage message)
+    protected override void OnZigbeeChannelReply(CommunicationMessage message)
     {
         _writeValuesForCrcCalculation[Address.Fcc.ZigbeeChannel] = message.Data[0];
         AddZigbeeChannelRow(message.Data[0]);
     }
 
-    protected override void SetZigbeeChannel(byte zigbeeChannel, NetworkNode node)
+    protected override void OnZigbeeChannelWritten(byte zigbeeChannel, NetworkNode node)
     {
         _writeValuesForCrcCalculation[Address.Fcc.ZigbeeChannel] = zigbeeChannel;
         WriteValueToFccMemoryBank(node, Address.Fcc.ZigbeeChannel, zigbeeChannel);
@@ -92,13 +94,13 @@ internal class DeviceConfigSync : FccFeatureScript
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.TxPower, 1, OnTxPowerReply, node);
     }
 
-    protected override void OnTxPowerRead(CommunicationMessage message)
+    protected override void OnTxPowerReply(CommunicationMessage message)
     {
         _writeValuesForCrcCalculation[Address.Fcc.TxPower] = message.Data[0];
         AddTxPowerRow(message.Data[0]);
     }
 
-    protected override void SetTxPower(byte txPower, NetworkNode node)
+    protected override void SetTxPowerWrite(byte txPower, NetworkNode node)
     {
         _writeValuesForCrcCalculation[Address.Fcc.TxPower] = txPower;
         WriteValueToFccMemoryBank(node, Address.Fcc.TxPower, txPower);

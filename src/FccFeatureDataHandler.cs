@@ -6,7 +6,6 @@ using FeatureFcc;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.ViewModel;
 using Utility;
-using Utility.Logger;
 using sscj = FeatureGenerics.FeatureGenericStrings;
 
 internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
@@ -14,7 +13,7 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
     readonly PrivilegesData _privilegesData;
 
     public FccFeatureDataHandler(FeatureViewModel viewModel, PrivilegesData privilegesData) :
-        base(viewModel, FeatureSet.Fcc)
+        base(viewModel, FeatureSet.Fcc.FeatureId)
     {
         _privilegesData = privilegesData;
     }

@@ -153,7 +153,7 @@ internal abstract class FccFeatureScript : FeatureScript
     /// </summary>
     /// <param name="enabledFcc">True==Enabled, False==Disabled</param>
     /// <param name="node">Node to enable/disable fcc on</param>
-    internal void SetEnabled(Boolean enabledFcc, NetworkNode node)
+    internal void SendFccEnabled(Boolean enabledFcc, NetworkNode node)
     {
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
         FeatureData[FeatureSet.Fcc.Enabled].Clear();
@@ -167,7 +167,7 @@ internal abstract class FccFeatureScript : FeatureScript
     /// </summary>
     /// <param name="fccTestId">Int32 for the FccTestId</param>
     /// <param name="node">NetworkNode to set the Test Id on</param>
-    internal void SetTestId(Int32 fccTestId, NetworkNode node)
+    internal void SendTestId(Int32 fccTestId, NetworkNode node)
     {
         byte[] allowedFccTestIds = new byte[]
         {
