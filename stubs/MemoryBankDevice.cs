@@ -18,14 +18,17 @@ namespace DeviceStandIn
 
         private readonly HashSet<ushort> _unlocked = new HashSet<ushort>();
 
-        /// <summary>Zeroed, locked banks.</summary>
-        public MemoryBankDevice(IEnumerable<ushort> banks)
-        {
-            Banks = banks.ToDictionary(bank => bank, bank => new byte[BankSize]);
-        }
-
         /// <summary>The bytes of each bank, by bank number.</summary>
-        public Dictionary<ushort, byte[]> Banks { get; }
+        public Dictionary<ushort, byte[]> Banks { get; } = new Dictionary<ushort, byte[]>();
+
+        /// <summary>Holds the banks, zeroed and locked.</summary>
+        public void HoldBanks(IEnumerable<ushort> banks)
+        {
+            foreach (var bank in banks)
+            {
+                Banks[bank] = new byte[BankSize];
+            }
+        }
 
         /// <summary>Takes the banks it holds from the file; a missing file leaves them zeroed.</summary>
         public void Load(string path)
