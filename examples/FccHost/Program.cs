@@ -143,11 +143,14 @@ internal static class Program
 
     private static void Set(string name, string value)
     {
+        // A parameter's change validates the model by itself; the enabled switch does not.
         if (name == "Enabled")
+        {
             model.FeatureEnabled = bool.Parse(value);
+            model.Validate();
+        }
         else
             ((Parameter<int>)model.Parameters[name]).Value = int.Parse(value);
-        model.Validate();
     }
 
     private static void Show()
