@@ -13,6 +13,9 @@ using Xunit;
 /// <summary>The plug-in's jobs, joined as the tool joins them, against the device stand-in.</summary>
 public class FeatureFccTests
 {
+    /// <summary>The configuration items, in the order the handler writes them.</summary>
+    private static readonly string[] Configuration = { FeatureSet.Fcc.TestId, FeatureSet.Fcc.ZigBeeChannel, FeatureSet.Fcc.TxPower, FeatureSet.Fcc.LightLevel };
+
     private readonly IFeaturePlugin _feature = new FeatureFcc.FeatureFcc();
     private readonly MemoryBankDevice _device = new MemoryBankDevice();
     private readonly List<string> _errors = new List<string>();
@@ -70,7 +73,7 @@ public class FeatureFccTests
 
         var model = _feature.GetViewModel(1);
         Assert.True(model.FeatureEnabled);
-        Assert.Equal(new[] { 0, 6, 14, 8 }, new[] { FeatureSet.Fcc.TestId, FeatureSet.Fcc.ZigBeeChannel, FeatureSet.Fcc.TxPower, FeatureSet.Fcc.LightLevel }
+        Assert.Equal(new[] { 0, 6, 14, 8 }, Configuration
             .Select(name => Value(model, name).Value));
         Assert.All(model.Parameters.Values, parameter => Assert.False(string.IsNullOrEmpty(parameter.ReadableName)));
     }
@@ -125,7 +128,7 @@ public class FeatureFccTests
 
         var read = _handler.TempModel;
         Assert.False(read.FeatureEnabled);
-        Assert.Equal(new[] { 3, 12, 9, 5 }, new[] { FeatureSet.Fcc.TestId, FeatureSet.Fcc.ZigBeeChannel, FeatureSet.Fcc.TxPower, FeatureSet.Fcc.LightLevel }
+        Assert.Equal(new[] { 3, 12, 9, 5 }, Configuration
             .Select(name => Value(read, name).Value));
         BankA[Address.Fcc.FccTest] = 0x01;
         _handler.ReadEnabled();
@@ -218,6 +221,7 @@ public class FeatureFccTests
         // Without either right of a part nothing is sent.
         Open(enabledWrite: false, enabledRead: false);
         Assert.Throws<ArgumentException>(() => _handler.WriteConfiguration());
+        Assert.All(BankA, value => Assert.Equal(0, value));
         Open(configurationWrite: false, configurationRead: false);
         Assert.Throws<ArgumentException>(() => _handler.WriteEnabled());
         Assert.All(BankA, value => Assert.Equal(0, value));
@@ -233,7 +237,7 @@ public class FeatureFccTests
 
         _handler.WriteConfiguration();
 
-        Assert.Equal(new[] { FeatureSet.Fcc.TestId, FeatureSet.Fcc.ZigBeeChannel, FeatureSet.Fcc.TxPower, FeatureSet.Fcc.LightLevel },
+        Assert.Equal(Configuration,
             _errors.Select(error => error.Split(':')[0]));
         Assert.Contains("300 of transmit power", _errors[2]);
         Assert.Equal(new byte[] { 0, 0, 0, 0, 0, 0 }, BankAFields());
