@@ -195,12 +195,9 @@ internal abstract class FccFeatureScript : FeatureScript
         }
 
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
-        FeatureData[FeatureSet.Fcc.Enabled].Clear();
+        FeatureData[FeatureSet.Fcc.TestId].Clear();
 
-        // The action is queued under the ZigBeeChannel table even though it writes the test id,
-        // and the table cleared just above is Enabled. Together these decide which table the reply
-        // and the UI refresh are tied to.
-        QueueAction(() => OnTestIdWritten(fccTestIdByte, node), FeatureSet.Fcc.ZigBeeChannel, ReadWriteStatus.Replace, node);
+        QueueAction(() => OnTestIdWritten(fccTestIdByte, node), FeatureSet.Fcc.TestId, ReadWriteStatus.Replace, node);
     }
 
     /// <summary>
@@ -229,9 +226,8 @@ internal abstract class FccFeatureScript : FeatureScript
                BitConverter.ToString(validVoltages)));
         }
 
-        // This clears the Enabled table, not the ZigBeeChannel table named in the queued action
-        // below.
-        FeatureData[FeatureSet.Fcc.Enabled].Clear();
+        // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
+        FeatureData[FeatureSet.Fcc.ZigBeeChannel].Clear();
 
         QueueAction(() => OnZigbeeChannelWritten(zigbeeChannelByte, node), FeatureSet.Fcc.ZigBeeChannel, ReadWriteStatus.Replace, node);
     }

@@ -212,6 +212,14 @@ public class FeatureFccTests
         _handler.WriteConfiguration();
         Assert.Equal(new byte[] { 1, 0, 0, 14, 8, 1 + 14 + 8 }, BankAFields());
 
+        // Each write clears its own table: the enabled row read first stays, no read value is left stale.
+        Value(_model, FeatureSet.Fcc.TestId).Value = 3;
+        Value(_model, FeatureSet.Fcc.ZigBeeChannel).Value = 12;
+        _handler.ReadConfiguration();
+        _handler.WriteConfiguration();
+        Assert.Single(_handler.Script.GetData(FeatureSet.Fcc.Enabled).Rows);
+        Assert.All(Configuration, name => Assert.Empty(_handler.Script.GetData(name).Rows));
+
         // Without the configuration write right the configuration is read for the checksum and kept.
         Open(configurationWrite: false);
         PutInBankA(0x00, 3, 12, 9, 5);
