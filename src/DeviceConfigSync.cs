@@ -31,7 +31,7 @@ internal class DeviceConfigSync : FccFeatureScript
         return new List<ushort>() { Address.FccMemoryBank.FccMemoryBankA };
     }
 
-    protected override void GetEnabledRead(NetworkNode node)
+    protected override void ReadFccEnabled(NetworkNode node)
     {
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.FccTest, 1, OnEnabledReply, node);
     }
@@ -45,7 +45,7 @@ internal class DeviceConfigSync : FccFeatureScript
         AddEnabledRow(fccModeEnabled);
     }
 
-    protected override void OnEnabledWritten(bool enabledFcc, NetworkNode node)
+    protected override void WriteFccEnabled(bool enabledFcc, NetworkNode node)
     {
         // Writes exactly 0x01 or 0x00, the same values the read treats as enabled and disabled.
         byte valueToWrite = (byte)(enabledFcc ? 0x01 : 0x00);
@@ -53,7 +53,7 @@ internal class DeviceConfigSync : FccFeatureScript
         WriteValueToFccMemoryBank(node, Address.Fcc.FccTest, valueToWrite);
     }
 
-    protected override void GetTestIdRead(NetworkNode node)
+    protected override void ReadFccTestId(NetworkNode node)
     {
         // The test id is read from and written to the CrcEnabled address.
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.CrcEnabled, 1, OnTestIdReply, node);
@@ -66,13 +66,13 @@ internal class DeviceConfigSync : FccFeatureScript
         AddTestIdRow(message.Data[0]);
     }
 
-    protected override void OnTestIdWritten(byte fccTestId, NetworkNode node)
+    protected override void WriteFccTestId(byte fccTestId, NetworkNode node)
     {
         _writeValuesForCrcCalculation[Address.Fcc.CrcEnabled] = fccTestId;
         WriteValueToFccMemoryBank(node, Address.Fcc.CrcEnabled, fccTestId);
     }
 
-    protected override void OnZigbeeChannelRead(NetworkNode node)
+    protected override void ReadZigbeeChannel(NetworkNode node)
     {
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.ZigbeeChannel, 1, OnZigbeeChannelReply, node);
     }
@@ -83,13 +83,13 @@ internal class DeviceConfigSync : FccFeatureScript
         AddZigbeeChannelRow(message.Data[0]);
     }
 
-    protected override void OnZigbeeChannelWritten(byte zigbeeChannel, NetworkNode node)
+    protected override void WriteZigbeeChannel(byte zigbeeChannel, NetworkNode node)
     {
         _writeValuesForCrcCalculation[Address.Fcc.ZigbeeChannel] = zigbeeChannel;
         WriteValueToFccMemoryBank(node, Address.Fcc.ZigbeeChannel, zigbeeChannel);
     }
 
-    protected override void OnTxPowerRead(NetworkNode node)
+    protected override void ReadTxPower(NetworkNode node)
     {
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.TxPower, 1, OnTxPowerReply, node);
     }
@@ -100,13 +100,13 @@ internal class DeviceConfigSync : FccFeatureScript
         AddTxPowerRow(message.Data[0]);
     }
 
-    protected override void SetTxPowerWrite(byte txPower, NetworkNode node)
+    protected override void WriteTxPower(byte txPower, NetworkNode node)
     {
         _writeValuesForCrcCalculation[Address.Fcc.TxPower] = txPower;
         WriteValueToFccMemoryBank(node, Address.Fcc.TxPower, txPower);
     }
 
-    protected override void OnLightLevelRead(NetworkNode node)
+    protected override void ReadLightLevel(NetworkNode node)
     {
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.LightningLevel, 1, OnLightLevelReply, node);
     }
@@ -117,13 +117,13 @@ internal class DeviceConfigSync : FccFeatureScript
         AddLightLevelRow(message.Data[0]);
     }
 
-    protected override void OnLightLevelWritten(byte lightLevel, NetworkNode node)
+    protected override void WriteLightLevel(byte lightLevel, NetworkNode node)
     {
         _writeValuesForCrcCalculation[Address.Fcc.LightningLevel] = lightLevel;
         WriteValueToFccMemoryBank(node, Address.Fcc.LightningLevel, lightLevel);
     }
 
-    protected override void OnCrcRead(NetworkNode node)
+    protected override void ReadCrc(NetworkNode node)
     {
         ReadMemoryBank(Address.FccMemoryBank.FccMemoryBankA, Address.Fcc.CrcChecksum, 1, OnCrcReply, node);
     }
@@ -135,7 +135,7 @@ internal class DeviceConfigSync : FccFeatureScript
         AddCrcRow(message.Data[0]);
     }
 
-    protected override void OnCrcReset(NetworkNode node)
+    protected override void WriteCrc(NetworkNode node)
     {
         // The checksum covers the five cached bytes in the dictionary's enumeration order, so
         // every field must have been read or set first. Any field not yet read or set still holds

@@ -86,7 +86,7 @@ internal abstract class FccFeatureScript : FeatureScript
 
         // Reads are queued with ReadWriteStatus.Create and writes with Replace. The queued lambda
         // captures node, so the device call happens when the queue runs it, not here.
-        QueueAction(() => OnCrcRead(node), FeatureSet.Fcc.Crc, ReadWriteStatus.Create, node);
+        QueueAction(() => ReadCrc(node), FeatureSet.Fcc.Crc, ReadWriteStatus.Create, node);
     }
 
     /// <summary>
@@ -97,7 +97,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         FeatureData[FeatureSet.Fcc.LightLevel].Clear();
 
-        QueueAction(() => OnLightLevelRead(node), FeatureSet.Fcc.LightLevel, ReadWriteStatus.Create, node);
+        QueueAction(() => ReadLightLevel(node), FeatureSet.Fcc.LightLevel, ReadWriteStatus.Create, node);
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         FeatureData[FeatureSet.Fcc.TestId].Clear();
 
-        QueueAction(() => GetTestIdRead(node), FeatureSet.Fcc.TestId, ReadWriteStatus.Create, node);
+        QueueAction(() => ReadFccTestId(node), FeatureSet.Fcc.TestId, ReadWriteStatus.Create, node);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         FeatureData[FeatureSet.Fcc.ZigBeeChannel].Clear();
 
-        QueueAction(() => OnZigbeeChannelRead(node), FeatureSet.Fcc.ZigBeeChannel, ReadWriteStatus.Create, node);
+        QueueAction(() => ReadZigbeeChannel(node), FeatureSet.Fcc.ZigBeeChannel, ReadWriteStatus.Create, node);
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         FeatureData[FeatureSet.Fcc.TxPower].Clear();
 
-        QueueAction(() => OnTxPowerRead(node), FeatureSet.Fcc.TxPower, ReadWriteStatus.Create, node);
+        QueueAction(() => ReadTxPower(node), FeatureSet.Fcc.TxPower, ReadWriteStatus.Create, node);
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         FeatureData[FeatureSet.Fcc.Enabled].Clear();
 
-        QueueAction(() => GetEnabledRead(node), FeatureSet.Fcc.Enabled, ReadWriteStatus.Create, node);
+        QueueAction(() => ReadFccEnabled(node), FeatureSet.Fcc.Enabled, ReadWriteStatus.Create, node);
     }
 
     #endregion
@@ -159,7 +159,7 @@ internal abstract class FccFeatureScript : FeatureScript
         FeatureData[FeatureSet.Fcc.Enabled].Clear();
 
         // The Boolean goes to the device unchanged. Only the numeric setters validate their input.
-        QueueAction(() => OnEnabledWritten(enabledFcc, node), FeatureSet.Fcc.Enabled, ReadWriteStatus.Replace, node);
+        QueueAction(() => WriteFccEnabled(enabledFcc, node), FeatureSet.Fcc.Enabled, ReadWriteStatus.Replace, node);
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ internal abstract class FccFeatureScript : FeatureScript
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
         FeatureData[FeatureSet.Fcc.TestId].Clear();
 
-        QueueAction(() => OnTestIdWritten(fccTestIdByte, node), FeatureSet.Fcc.TestId, ReadWriteStatus.Replace, node);
+        QueueAction(() => WriteFccTestId(fccTestIdByte, node), FeatureSet.Fcc.TestId, ReadWriteStatus.Replace, node);
     }
 
     /// <summary>
@@ -229,7 +229,7 @@ internal abstract class FccFeatureScript : FeatureScript
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
         FeatureData[FeatureSet.Fcc.ZigBeeChannel].Clear();
 
-        QueueAction(() => OnZigbeeChannelWritten(zigbeeChannelByte, node), FeatureSet.Fcc.ZigBeeChannel, ReadWriteStatus.Replace, node);
+        QueueAction(() => WriteZigbeeChannel(zigbeeChannelByte, node), FeatureSet.Fcc.ZigBeeChannel, ReadWriteStatus.Replace, node);
     }
 
     /// <summary>
@@ -246,7 +246,7 @@ internal abstract class FccFeatureScript : FeatureScript
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
         FeatureData[FeatureSet.Fcc.TxPower].Clear();
 
-        QueueAction(() => SetTxPowerWrite(txPowerByte, node), FeatureSet.Fcc.TxPower, ReadWriteStatus.Replace, node);
+        QueueAction(() => WriteTxPower(txPowerByte, node), FeatureSet.Fcc.TxPower, ReadWriteStatus.Replace, node);
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ internal abstract class FccFeatureScript : FeatureScript
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
         FeatureData[FeatureSet.Fcc.LightLevel].Clear();
 
-        QueueAction(() => OnLightLevelWritten(lightLevelByte, node), FeatureSet.Fcc.LightLevel, ReadWriteStatus.Replace, node);
+        QueueAction(() => WriteLightLevel(lightLevelByte, node), FeatureSet.Fcc.LightLevel, ReadWriteStatus.Replace, node);
     }
 
     /// <summary>
@@ -290,7 +290,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         FeatureData[FeatureSet.Fcc.Crc].Clear();
 
-        QueueAction(() => OnCrcReset(node), FeatureSet.Fcc.Crc, ReadWriteStatus.Replace, node);
+        QueueAction(() => WriteCrc(node), FeatureSet.Fcc.Crc, ReadWriteStatus.Replace, node);
     }
 
     #endregion
@@ -301,37 +301,37 @@ internal abstract class FccFeatureScript : FeatureScript
     /// The initial getter method for the Crc.
     /// </summary>
     /// <param name="node">Device to read from</param>
-    protected abstract void OnCrcRead(NetworkNode node);
+    protected abstract void ReadCrc(NetworkNode node);
 
     /// <summary>
     /// The initial getter method for the LightLevel.
     /// </summary>
     /// <param name="node">Device to read from</param>
-    protected abstract void OnLightLevelRead(NetworkNode node);
+    protected abstract void ReadLightLevel(NetworkNode node);
 
     /// <summary>
     /// The initial getter method for the TestId.
     /// </summary>
     /// <param name="node">Device to read from</param>
-    protected abstract void GetTestIdRead(NetworkNode node);
+    protected abstract void ReadFccTestId(NetworkNode node);
 
     /// <summary>
     /// The initial getter method for ZigBeeChannel.
     /// </summary>
     /// <param name="node">Device to read from</param>
-    protected abstract void OnZigbeeChannelRead(NetworkNode node);
+    protected abstract void ReadZigbeeChannel(NetworkNode node);
 
     /// <summary>
     /// The initial getter method for the TxPower.
     /// </summary>
     /// <param name="node">Device to read from</param>
-    protected abstract void OnTxPowerRead(NetworkNode node);
+    protected abstract void ReadTxPower(NetworkNode node);
 
     /// <summary>
     /// The initial getter method for the Enabled.
     /// </summary>
     /// <param name="node">Device to read from</param>
-    protected abstract void GetEnabledRead(NetworkNode node);
+    protected abstract void ReadFccEnabled(NetworkNode node);
 
     #endregion
 
@@ -342,41 +342,41 @@ internal abstract class FccFeatureScript : FeatureScript
     /// </summary>
     /// <param name="enabledFcc">The boolean to set fcc too</param>
     /// <param name="node">The data to write to the device</param>
-    protected abstract void OnEnabledWritten(Boolean enabledFcc, NetworkNode node);
+    protected abstract void WriteFccEnabled(Boolean enabledFcc, NetworkNode node);
 
     /// <summary>
     /// The initial setter method for the TestId.
     /// </summary>
     /// <param name="fccTestId">The Id of the FccTest that will occur.</param>
     /// <param name="node">The data written to the device</param>
-    protected abstract void OnTestIdWritten(byte fccTestId, NetworkNode node);
+    protected abstract void WriteFccTestId(byte fccTestId, NetworkNode node);
 
     /// <summary>
     /// The initial setter method for ZigBeeChannel.
     /// </summary>
     /// <param name="zigbeeChannel">The data written to the device.</param>
     /// <param name="node">Device to write to</param>
-    protected abstract void OnZigbeeChannelWritten(byte zigbeeChannel, NetworkNode node);
+    protected abstract void WriteZigbeeChannel(byte zigbeeChannel, NetworkNode node);
 
     /// <summary>
     /// The initial setter method for TxPower.
     /// </summary>
     /// <param name="txPower">The data written to the device.</param>
     /// <param name="node">Device to write to</param>
-    protected abstract void SetTxPowerWrite(byte txPower, NetworkNode node);
+    protected abstract void WriteTxPower(byte txPower, NetworkNode node);
 
     /// <summary>
     /// The initial setter method for the LightLevel.
     /// </summary>
     /// <param name="lightLevel">The data written to the device.</param>
     /// <param name="node">Device to write to</param>
-    protected abstract void OnLightLevelWritten(byte lightLevel, NetworkNode node);
+    protected abstract void WriteLightLevel(byte lightLevel, NetworkNode node);
 
     /// <summary>
     /// The initial method for resetting the Crc.
     /// </summary>
     /// <param name="node">Device to reset the Crc on</param>
-    protected abstract void OnCrcReset(NetworkNode node);
+    protected abstract void WriteCrc(NetworkNode node);
     #endregion
  
     #region Handlers
