@@ -209,7 +209,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         // These two bytes are the inclusive low and high channel bounds, 11 and 26, and not a list
         // of allowed values. Index 0 is the low bound and index 1 is the high bound.
-        byte[] validVoltages = new byte[]
+        byte[] zigbeeChannelRange = new byte[]
         {
             Convert.ToByte(ZigbeeChannelRange.LowestZigbeeChannel),
             Convert.ToByte(ZigbeeChannelRange.HighestZigbeeChannel)
@@ -218,12 +218,12 @@ internal abstract class FccFeatureScript : FeatureScript
         byte zigbeeChannelByte = ConvertToSafeByte(zigbeeChannel, FeatureFccStrings.Script_ZigBeeChannelName);
 
         // With the bounds 11 and 26 both included, 10 and 27 throw while 11 and 26 pass.
-        if (false == IsByteWithinRange(zigbeeChannelByte, validVoltages[0], validVoltages[1]))
+        if (false == IsByteWithinRange(zigbeeChannelByte, zigbeeChannelRange[0], zigbeeChannelRange[1]))
         {
             throw new ArgumentException(string.Format(
                FeatureGenericStrings.Script_FeatureValueNotWithinRange,
                Invariant.MakeString(ExceptionMessage.ZigBeeChannelValue, zigbeeChannel, ExceptionMessage.ToleranceString),
-               BitConverter.ToString(validVoltages)));
+               BitConverter.ToString(zigbeeChannelRange)));
         }
 
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
@@ -258,7 +258,7 @@ internal abstract class FccFeatureScript : FeatureScript
     {
         // These bytes are the inclusive light level bounds, 0 and 254, so 255 fits in a byte but
         // is still rejected by the check below.
-        byte[] validVoltages = new byte[]
+        byte[] lightLevelRange = new byte[]
         {
             Convert.ToByte(LightLevelRange.LowestLightLevel),
             Convert.ToByte(LightLevelRange.HighestLightLevel)
@@ -268,12 +268,12 @@ internal abstract class FccFeatureScript : FeatureScript
 
         // Because the low bound is 0 and a byte can't be negative, only the high side of this
         // check can fail. Negative input has already thrown in ConvertToSafeByte.
-        if (false == IsByteWithinRange(lightLevelByte, validVoltages[0], validVoltages[1]))
+        if (false == IsByteWithinRange(lightLevelByte, lightLevelRange[0], lightLevelRange[1]))
         {
             throw new ArgumentException(String.Format(
                FeatureGenericStrings.Script_FeatureValueNotWithinRange,
                Invariant.MakeString(ExceptionMessage.LightLevelValue, lightLevel, ExceptionMessage.ToleranceString),
-               BitConverter.ToString(validVoltages)));
+               BitConverter.ToString(lightLevelRange)));
         }
 
         // by clearing the correct table it will cause the invoke event to trigger on the viewmodel updating the ui.
