@@ -3,10 +3,10 @@ using System.Data;
 using System.Linq;
 using DeviceLayerInterface;
 using FeatureFcc;
+using FeatureGenerics;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.ViewModel;
 using Utility;
-using sscj = FeatureGenerics.FeatureGenericStrings;
 
 internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
 {
@@ -18,8 +18,8 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
         _privilegesData = privilegesData;
     }
 
-    FccViewModelData Model => (FccViewModelData)base.Model;
-    FccViewModelData TempModel => (FccViewModelData)base.TempModel;
+    new FccViewModelData Model => (FccViewModelData)base.Model;
+    new FccViewModelData TempModel => (FccViewModelData)base.TempModel;
 
     /// <summary>
     /// Gets the data from the GUI which is about to be saved.
@@ -36,7 +36,7 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
         // after the error is raised.
         if(base.Model.IsValid == false)
         {
-            InvokeErrorMessage(sscj.DataHandler_Error_WhileReadingFeatureValues, null);
+            InvokeErrorMessage(FeatureGenericStrings.DataHandler_Error_WhileReadingFeatureValues, null);
             return featureData;
         }
 
@@ -49,10 +49,10 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
             var tableEnabled = new DataTable(FeatureSet.Fcc.Enabled);
             tableEnabled.Columns.Add(FeatureSet.Fcc.Enabled, typeof(bool));
             tableEnabled.Rows.Add(Model.FeatureEnabled);
-            var fId = new FeatureItemData() { ItemName = FeatureSet.Fcc.Enabled, FeatureData = tableEnabled };
+            var featureItemData = new FeatureItemData() { ItemName = FeatureSet.Fcc.Enabled, FeatureData = tableEnabled };
             // ItemData is keyed by item name, and Add throws on a duplicate, so each item may be
             // added only once.
-            featureData.ItemData.Add(fId.ItemName, fId);
+            featureData.ItemData.Add(featureItemData.ItemName, featureItemData);
         }
 
         // Test Id
@@ -62,8 +62,8 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
             // Value is read without a null check. The table holds one row, which SetFeatureData
             // reads back at index 0.
             tableTestId.Rows.Add(Model.TestId.Value);
-            var fId = new FeatureItemData() { ItemName = FeatureSet.Fcc.TestId, FeatureData = tableTestId };
-            featureData.ItemData.Add(fId.ItemName, fId);
+            var featureItemData = new FeatureItemData() { ItemName = FeatureSet.Fcc.TestId, FeatureData = tableTestId };
+            featureData.ItemData.Add(featureItemData.ItemName, featureItemData);
         }
 
         // ZigBee Channel
@@ -71,8 +71,8 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
             var tableZigBeeChannel = new DataTable(FeatureSet.Fcc.ZigBeeChannel);
             tableZigBeeChannel.Columns.Add(FeatureSet.Fcc.ZigBeeChannel, typeof(int));
             tableZigBeeChannel.Rows.Add(Model.ZigBeeChannel.Value);
-            var fId = new FeatureItemData() { ItemName = FeatureSet.Fcc.ZigBeeChannel, FeatureData = tableZigBeeChannel };
-            featureData.ItemData.Add(fId.ItemName, fId);
+            var featureItemData = new FeatureItemData() { ItemName = FeatureSet.Fcc.ZigBeeChannel, FeatureData = tableZigBeeChannel };
+            featureData.ItemData.Add(featureItemData.ItemName, featureItemData);
         }
 
         // Tx Power
@@ -80,8 +80,8 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
             var tableTxPower = new DataTable(FeatureSet.Fcc.TxPower);
             tableTxPower.Columns.Add(FeatureSet.Fcc.TxPower, typeof(int));
             tableTxPower.Rows.Add(Model.TxPower.Value);
-            var fId = new FeatureItemData() { ItemName = FeatureSet.Fcc.TxPower, FeatureData = tableTxPower };
-            featureData.ItemData.Add(fId.ItemName, fId);
+            var featureItemData = new FeatureItemData() { ItemName = FeatureSet.Fcc.TxPower, FeatureData = tableTxPower };
+            featureData.ItemData.Add(featureItemData.ItemName, featureItemData);
         }
 
         // Light Level
@@ -89,8 +89,8 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
             var tableLightLevel = new DataTable(FeatureSet.Fcc.LightLevel);
             tableLightLevel.Columns.Add(FeatureSet.Fcc.LightLevel, typeof(int));
             tableLightLevel.Rows.Add(Model.LightLevel.Value);
-            var fId = new FeatureItemData() { ItemName = FeatureSet.Fcc.LightLevel, FeatureData = tableLightLevel};
-            featureData.ItemData.Add(fId.ItemName, fId);
+            var featureItemData = new FeatureItemData() { ItemName = FeatureSet.Fcc.LightLevel, FeatureData = tableLightLevel};
+            featureData.ItemData.Add(featureItemData.ItemName, featureItemData);
         }
 
 
@@ -105,7 +105,7 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
     /// <param name="allowLoadingConfiguration">If true, the feature configuration should be loaded as well.</param>
     public FeatureViewModel SetFeatureData(FeatureData data, bool allowLoadingEnabled, bool allowLoadingConfiguration)
     {
-        if (data == null) throw new ArgumentNullException(sscj.DataHandler_Error_NoData, string.Format(sscj.DataHandler_Error_WithExplanation, typeof(FeatureData)));
+        if (data == null) throw new ArgumentNullException(FeatureGenericStrings.DataHandler_Error_NoData, string.Format(FeatureGenericStrings.DataHandler_Error_WithExplanation, typeof(FeatureData)));
 
         // Checks that the incoming data entries match
         {
@@ -122,7 +122,7 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
                             (validationItem.All(x => itemNames.Contains(x)) == true));
             if (isValid == false)
             {
-                base.InvokeErrorMessage(string.Format(FeatureGenerics.FeatureGenericStrings.DataHandler_Error_WhileLoadingFeatureValues, this.FeatureId), null);
+                base.InvokeErrorMessage(string.Format(FeatureGenericStrings.DataHandler_Error_WhileLoadingFeatureValues, this.FeatureId), null);
                 return null;
             }
         }
@@ -144,21 +144,21 @@ internal class FccFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
         // Gets the configuration data
         if (allowLoadingConfiguration == true)
         {
-            FeatureItemData fId = null;
+            FeatureItemData featureItemData = null;
 
-            fId = data.ItemData[FeatureSet.Fcc.TestId];
+            featureItemData = data.ItemData[FeatureSet.Fcc.TestId];
             // The cells must hold boxed ints. A cell of another numeric type, such as long, makes
             // the unboxing cast throw.
-            viewModelData.TestId.Value = (int)fId.FeatureData.Rows[0][FeatureSet.Fcc.TestId];
+            viewModelData.TestId.Value = (int)featureItemData.FeatureData.Rows[0][FeatureSet.Fcc.TestId];
 
-            fId = data.ItemData[FeatureSet.Fcc.ZigBeeChannel];
-            viewModelData.ZigBeeChannel.Value = (int)fId.FeatureData.Rows[0][FeatureSet.Fcc.ZigBeeChannel];
+            featureItemData = data.ItemData[FeatureSet.Fcc.ZigBeeChannel];
+            viewModelData.ZigBeeChannel.Value = (int)featureItemData.FeatureData.Rows[0][FeatureSet.Fcc.ZigBeeChannel];
 
-            fId = data.ItemData[FeatureSet.Fcc.TxPower];
-            viewModelData.TxPower.Value = (int)fId.FeatureData.Rows[0][FeatureSet.Fcc.TxPower];
+            featureItemData = data.ItemData[FeatureSet.Fcc.TxPower];
+            viewModelData.TxPower.Value = (int)featureItemData.FeatureData.Rows[0][FeatureSet.Fcc.TxPower];
 
-            fId = data.ItemData[FeatureSet.Fcc.LightLevel];
-            viewModelData.LightLevel.Value = (int)fId.FeatureData.Rows[0][FeatureSet.Fcc.LightLevel];
+            featureItemData = data.ItemData[FeatureSet.Fcc.LightLevel];
+            viewModelData.LightLevel.Value = (int)featureItemData.FeatureData.Rows[0][FeatureSet.Fcc.LightLevel];
         }
 
         // Validation runs even when neither flag is set, so the clone carries fresh validity
