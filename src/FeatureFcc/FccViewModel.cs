@@ -10,7 +10,7 @@ namespace FeatureFcc
         /// <summary>
         /// constructor
         /// </summary>
-        /// <param name="featureId">ID of the FCC Feature/param>
+        /// <param name="featureId">ID of the FCC Feature</param>
         /// <param name="readableName">Readable name of the Feature</param>  
         /// <param name="featureVersion">The version of the current feature</param>
         /// <param name="featureIdExtension">Version of the feature</param>

@@ -39,8 +39,7 @@ namespace FeatureFcc
         }
 
         /// <summary>
-        /// Must match the channel default set in InitializeDefaults (6) and lie within the 6 to 7
-        /// range.
+        /// The channel default that InitializeDefaults sets; must lie within the 6 to 7 range.
         /// </summary>
         public int ZigBeeChannelDefaultValue
         {
@@ -51,8 +50,8 @@ namespace FeatureFcc
         }
 
         /// <summary>
-        /// Must match the transmit power default set in InitializeDefaults (14) and lie within the
-        /// 1 to 15 range.
+        /// The transmit power default that InitializeDefaults sets; must lie within the 1 to 15
+        /// range.
         /// </summary>
         public int TxPowerDefaultValue
         {
@@ -68,9 +67,7 @@ namespace FeatureFcc
             {
                 // Throws KeyNotFoundException if the dictionary was replaced without this key, and
                 // InvalidCastException if the entry is not Parameter<int>.
-                Parameter<int> cb = (Parameter<int>)Parameters[FeatureSet.Fcc.TestId];
-
-                return cb;
+                return (Parameter<int>)Parameters[FeatureSet.Fcc.TestId];
             }
         }
 
@@ -78,9 +75,7 @@ namespace FeatureFcc
         {
             get
             {
-                Parameter<int> cb = (Parameter<int>)Parameters[FeatureSet.Fcc.ZigBeeChannel];
-
-                return cb;
+                return (Parameter<int>)Parameters[FeatureSet.Fcc.ZigBeeChannel];
             }
         }
 
@@ -88,9 +83,7 @@ namespace FeatureFcc
         {
             get
             {
-                Parameter<int> cb = (Parameter<int>)Parameters[FeatureSet.Fcc.TxPower];
-
-                return cb;
+                return (Parameter<int>)Parameters[FeatureSet.Fcc.TxPower];
             }
         }
 
@@ -98,9 +91,7 @@ namespace FeatureFcc
         {
             get
             {
-                Parameter<int> cb = (Parameter<int>)Parameters[FeatureSet.Fcc.LightLevel];
-
-                return cb;
+                return (Parameter<int>)Parameters[FeatureSet.Fcc.LightLevel];
             }
         }
 
@@ -180,10 +171,10 @@ namespace FeatureFcc
             ((Parameter<int>)Parameters[FeatureSet.Fcc.TestId]).Value = 0;
             ((Parameter<int>)Parameters[FeatureSet.Fcc.ZigBeeChannel]).Max = 7;
             ((Parameter<int>)Parameters[FeatureSet.Fcc.ZigBeeChannel]).Min = 6;
-            ((Parameter<int>)Parameters[FeatureSet.Fcc.ZigBeeChannel]).Value = 6;
+            ((Parameter<int>)Parameters[FeatureSet.Fcc.ZigBeeChannel]).Value = ZigBeeChannelDefaultValue;
             ((Parameter<int>)Parameters[FeatureSet.Fcc.TxPower]).Max = 15;
             ((Parameter<int>)Parameters[FeatureSet.Fcc.TxPower]).Min = 1;
-            ((Parameter<int>)Parameters[FeatureSet.Fcc.TxPower]).Value = 14;
+            ((Parameter<int>)Parameters[FeatureSet.Fcc.TxPower]).Value = TxPowerDefaultValue;
             ((Parameter<int>)Parameters[FeatureSet.Fcc.LightLevel]).Max = 8;
             ((Parameter<int>)Parameters[FeatureSet.Fcc.LightLevel]).Min = 1;
             ((Parameter<int>)Parameters[FeatureSet.Fcc.LightLevel]).Value = 8;

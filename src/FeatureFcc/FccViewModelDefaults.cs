@@ -25,14 +25,14 @@ namespace FeatureFcc
         {
             get
             {
-                var FccZigbeeChannels = new Dictionary<int, string>();
+                var zigbeeChannels = new Dictionary<int, string>();
                 // Bounds 6 and 7 must track the ZigBeeChannel Min and Max in FccViewModelData; for
                 // example, 6 produces the format string filled with 6.
                 for (var counter = 6; counter <= 7; counter++)
                 {
-                    FccZigbeeChannels.Add(counter, string.Format(Strings.ZigBeeChannelFormat, counter));
+                    zigbeeChannels.Add(counter, string.Format(Strings.ZigBeeChannelFormat, counter));
                 }
-                return FccZigbeeChannels;
+                return zigbeeChannels;
             }
         }
     }

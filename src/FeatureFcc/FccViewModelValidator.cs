@@ -24,23 +24,22 @@ namespace FeatureFcc
 			{
 				throw new ArgumentException(string.Format(FeatureGenericStrings.Validator_IncorrectModelProvided, typeof(FccViewModelData).FullName));
 			}
-			bool featureEnabled = fccViewModelData.FeatureEnabled;
-			if (featureEnabled)
+			if (fccViewModelData.FeatureEnabled)
 			{
 				int testId = fccViewModelData.TestId.Value;
 				// Test ID 5 falls under both rules: a non-default transmit power is flagged for it
 				// as well as for the light output test.
 				if ((testId == TESTID_LIGHT_OUTPUT_TEST || testId == 5) && fccViewModelData.TxPower.Value != fccViewModelData.TxPowerDefaultValue)
 				{
-					((Parameter)fccViewModelData.TxPower).Status = ParameterStatus.Alert;
-					((Parameter)fccViewModelData.TxPower).StatusMessage = string.Format(Strings.ReservedTextI, fccViewModelData.TxPowerDefaultValue, FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
+					fccViewModelData.TxPower.Status = ParameterStatus.Alert;
+					fccViewModelData.TxPower.StatusMessage = string.Format(Strings.ReservedTextI, fccViewModelData.TxPowerDefaultValue, FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
 				}
 				if (fccViewModelData.TestId.Value == 5)
 				{
 					if (fccViewModelData.ZigBeeChannel.Value != fccViewModelData.ZigBeeChannelDefaultValue)
 					{
-						((Parameter)fccViewModelData.ZigBeeChannel).Status = ParameterStatus.Alert;
-						((Parameter)fccViewModelData.ZigBeeChannel).StatusMessage = string.Format(Strings.ReservedTextL, FccViewModelDefaults.FccZigbeeChannels[fccViewModelData.ZigBeeChannelDefaultValue], FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
+						fccViewModelData.ZigBeeChannel.Status = ParameterStatus.Alert;
+						fccViewModelData.ZigBeeChannel.StatusMessage = string.Format(Strings.ReservedTextL, FccViewModelDefaults.FccZigbeeChannels[fccViewModelData.ZigBeeChannelDefaultValue], FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
 					}
 				}
 			}
