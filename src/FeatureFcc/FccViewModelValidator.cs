@@ -32,14 +32,14 @@ namespace FeatureFcc
 				if ((testId == TESTID_LIGHT_OUTPUT_TEST || testId == 5) && fccViewModelData.TxPower.Value != fccViewModelData.TxPowerDefaultValue)
 				{
 					fccViewModelData.TxPower.Status = ParameterStatus.Alert;
-					fccViewModelData.TxPower.StatusMessage = string.Format(Strings.ReservedTextI, fccViewModelData.TxPowerDefaultValue, FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
+					fccViewModelData.TxPower.StatusMessage = string.Format(Strings.TxPowerDefaultRequiredMessage, fccViewModelData.TxPowerDefaultValue, FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
 				}
 				if (fccViewModelData.TestId.Value == 5)
 				{
 					if (fccViewModelData.ZigBeeChannel.Value != fccViewModelData.ZigBeeChannelDefaultValue)
 					{
 						fccViewModelData.ZigBeeChannel.Status = ParameterStatus.Alert;
-						fccViewModelData.ZigBeeChannel.StatusMessage = string.Format(Strings.ReservedTextL, FccViewModelDefaults.FccZigbeeChannels[fccViewModelData.ZigBeeChannelDefaultValue], FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
+						fccViewModelData.ZigBeeChannel.StatusMessage = string.Format(Strings.ZigBeeChannelDefaultRequiredMessage, FccViewModelDefaults.FccZigbeeChannels[fccViewModelData.ZigBeeChannelDefaultValue], FccViewModelDefaults.FccTestIds[fccViewModelData.TestId.Value]);
 					}
 				}
 			}

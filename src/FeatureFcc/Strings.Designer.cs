@@ -106,11 +106,11 @@ namespace FeatureFcc
             }
         }
 
-        internal static string ReservedTextI
+        internal static string TxPowerDefaultRequiredMessage
         {
             get
             {
-                return LocalResourceManager.GetString("ReservedTextI", resourceCulture);
+                return LocalResourceManager.GetString("TxPowerDefaultRequiredMessage", resourceCulture);
             }
         }
 
@@ -130,11 +130,11 @@ namespace FeatureFcc
             }
         }
 
-        internal static string ReservedTextL
+        internal static string ZigBeeChannelDefaultRequiredMessage
         {
             get
             {
-                return LocalResourceManager.GetString("ReservedTextL", resourceCulture);
+                return LocalResourceManager.GetString("ZigBeeChannelDefaultRequiredMessage", resourceCulture);
             }
         }
     }
